@@ -55,7 +55,7 @@ namespace FPSWeapons
 		[SerializeField] private GameFailed missionFailed;
 		[SerializeField] private MissionCompleted missionCompleted;
 		[SerializeField] Text killCountText;
-		Text shieldTime;
+		[SerializeField] Text shieldTime;
 		float maxShieldTime;
 		float currentTime;
 		bool isShieldON = false;

@@ -1,0 +1,7 @@
+namespace FPSWeapons
+{
+	public enum PoolObjectType
+	{
+		Enemy,Helicopter,PickUp
+	}
+}
