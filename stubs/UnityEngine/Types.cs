@@ -183,7 +183,7 @@ namespace UnityEngine.UI
         public Color color = Color.white;
         public float fillAmount = 1;
     }
-    public class Slider : Behaviour { public float value; }
+    public class Slider : Behaviour { public float value { get; set; } }
 }
 
 namespace UnityEngine.SceneManagement
