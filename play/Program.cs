@@ -42,30 +42,31 @@ public static class Program
     public static string Execute(string line)
     {
         string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
-        if (words[0] == "wait" && words.Length == 2)
+        try
         {
-            Host.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
-            return Screen(line);
-        }
-        GameObject target = Find(words[0]);
-        if (!target) return "error: no object " + words[0] + "\n";
-        string arg = words.Length > 2 ? words[2] : null;
-        foreach (object receiver in new object[] { target }.Concat(Object.FindObjectsOfType<Component>(true).Where(c => c.gameObject == target)))
-        {
-            MethodInfo method = words.Length < 2 ? null : receiver.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                .FirstOrDefault(m => m.Name == words[1] && (m.IsPublic || m.Name.StartsWith("OnTrigger")) && m.GetParameters().Length == (arg == null ? 0 : 1));
-            if (method == null) continue;
-            try
+            if (words[0] == "wait" && words.Length == 2)
             {
+                Host.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
+                return Screen(line);
+            }
+            GameObject target = Find(words[0]);
+            if (!target) return "error: no object " + words[0] + "\n";
+            string arg = words.Length > 2 ? words[2] : null;
+            foreach (object receiver in new object[] { target }.Concat(Object.FindObjectsOfType<Component>(true).Where(c => c.gameObject == target)))
+            {
+                MethodInfo method = receiver.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FirstOrDefault(m =>
+                    m.Name == words.ElementAtOrDefault(1) && (m.IsPublic || m.Name.StartsWith("OnTrigger")) && m.GetParameters().Length == (arg == null ? 0 : 1));
+                if (method == null) continue;
                 method.Invoke(receiver, arg == null ? null : new[] { Convert(arg, method.GetParameters()[0].ParameterType) });
+                return Screen(line);
             }
-            catch (TargetInvocationException e)
-            {
-                return "error: " + e.InnerException.GetType().Name + " in " + words[1] + ": " + e.InnerException.Message + "\n";
-            }
-            return Screen(line);
+            return "error: " + words[0] + " has no method " + words.ElementAtOrDefault(1) + "\n";
         }
-        return "error: " + words[0] + " has no method " + (words.Length < 2 ? "named" : words[1]) + "\n";
+        catch (Exception e)
+        {
+            Exception cause = e is TargetInvocationException ? e.InnerException : e;
+            return "error: " + cause.GetType().Name + ": " + cause.Message + "\n";
+        }
     }
 
     /// <summary>

@@ -62,6 +62,10 @@ namespace FPSWeapons
             OnItemPurchased?.Invoke(StorePays, sku);
         }
 
-        public string GetLocalizedPrice(string sku) => "";
+        public string GetLocalizedPrice(string sku)
+        {
+            Log(nameof(GetLocalizedPrice), sku);
+            return "";
+        }
     }
 }
