@@ -82,7 +82,11 @@ public static class Program
     private static object Convert(string arg, Type type)
     {
         if (type == typeof(GameObject)) return Find(arg);
-        if (typeof(Component).IsAssignableFrom(type)) return Object.FindObjectsOfType<Component>(true).FirstOrDefault(c => c.gameObject == Find(arg) && type.IsInstanceOfType(c));
+        if (typeof(Component).IsAssignableFrom(type))
+        {
+            GameObject named = Find(arg);
+            return Object.FindObjectsOfType<Component>(true).FirstOrDefault(c => c.gameObject == named && type.IsInstanceOfType(c));
+        }
         if (type.IsEnum) return Enum.Parse(type, arg);
         return System.Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
     }

@@ -58,7 +58,9 @@ namespace UnityEngine
                 Send(mb, "Start");
             }
             foreach (MonoBehaviour mb in behaviours.Where(b => b.started && b.onEnabled)) Send(mb, "Update");
-            foreach (MonoBehaviour mb in ActiveBehaviours())
+            // An object turned on this frame has no coroutine that may resume yet, and one turned off
+            // has had its coroutines stopped, so the list from the frame's start serves.
+            foreach (MonoBehaviour mb in behaviours)
                 foreach (Coroutine c in mb.routines.ToList())
                     if (!c.stopped && frame > c.yieldFrame && Time.now >= c.resumeAt) Step(mb, c);
         }
