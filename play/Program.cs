@@ -57,7 +57,9 @@ public static class Program
                 MethodInfo method = receiver.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FirstOrDefault(m =>
                     m.Name == words.ElementAtOrDefault(1) && (m.IsPublic || m.Name.StartsWith("OnTrigger")) && m.GetParameters().Length == (arg == null ? 0 : 1));
                 if (method == null) continue;
-                method.Invoke(receiver, arg == null ? null : new[] { Convert(arg, method.GetParameters()[0].ParameterType) });
+                object[] args = arg == null ? null : new[] { Convert(arg, method.GetParameters()[0].ParameterType) };
+                // The engine sends no trigger from a disabled collider or an inactive object.
+                if (!(args?[0] is Collider { enabled: false } or Collider { gameObject.activeInHierarchy: false })) method.Invoke(receiver, args);
                 return Screen(line);
             }
             return "error: " + words[0] + " has no method " + words.ElementAtOrDefault(1) + "\n";

@@ -92,12 +92,14 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Boundary_FailsTheMission()
+        public void Boundary_FailsTheMission_OnceOnly()
         {
             PlayMission(1);
             Do("Player OnTriggerEnter Boundary");
             Assert.Contains("GameFail: MISSION FAILED\n  FailMessage: Don't go out side the boundry line", screen);
             Assert.True(GameController.Instance.isGameOver);
+            Do("Player OnTriggerEnter Boundary");
+            Assert.Single(log.ToString().Split('\n'), line => line == "AdsManager.OnGameFail()");
         }
     }
 }

@@ -18,7 +18,7 @@ namespace Game.Tests
         public void PickUps_AppearAtTheNearestShadowOfTheirKind_AndGiveWeaponHealthAndShield()
         {
             PlayMission(1);
-            Do("wait 1.5", "UIController CutomPopUpYesButtonClick");
+            Do("wait 1.5", "Player OnTriggerEnter PickUp1", "UIController CutomPopUpYesButtonClick");
             Assert.Contains("CarbinePickUp: CARBINE PICKUP", screen);
             Assert.DoesNotContain("PopUpTitle", screen);
             Assert.Equal(Obj("CarbineShadow").transform.position, Obj("PickUp1").transform.position);
