@@ -126,10 +126,9 @@ public class MainMenuController : MonoBehaviour
             return;
         }
         SoundController.Instance.PlaySound(SoundController.SoundType.Click);
-        // Stopping by name only affects coroutines started by name; this one is started from the
-        // IEnumerator, so a quick second click can queue a second switch.
+        // Started by name so that a quick second click stops the switch still waiting.
         StopCoroutine("ScreenChange");
-        StartCoroutine(ScreenChange(index));
+        StartCoroutine("ScreenChange", index);
     }
     IEnumerator ScreenChange(int index)
     {

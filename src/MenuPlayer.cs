@@ -31,6 +31,7 @@ public class MenuPlayer : MonoBehaviour
     [Range(0, 5)]
     [SerializeField]
     private float equipTime = 1;
+    private Coroutine equipRoutine;
 
 
     private void OnEnable()
@@ -47,10 +48,10 @@ public class MenuPlayer : MonoBehaviour
     public void ActiveGun(InventoryType type)
     {
         currentWeapon = type;
-        // This StopCoroutine gets a new enumerator, not the running one, so it stops nothing; a
-        // fast second change lets both coroutines finish.
-        StopCoroutine(ActiveGun());
-        StartCoroutine(ActiveGun());
+        // A fast second change stops the equip still running, so only the last weapon shows.
+        if (equipRoutine != null)
+            StopCoroutine(equipRoutine);
+        equipRoutine = StartCoroutine(ActiveGun());
     }
 
     /// <summary>

@@ -124,9 +124,9 @@ public class MissionSelection : MonoBehaviour
 
     private void PlayPopUpAnimation()
     {
-        // Passing a new enumerator to StopCoroutine does not stop the running one.
-        StopCoroutine(_PlayPopUpAnimation());
-        StartCoroutine(_PlayPopUpAnimation());
+        // Started by name so that a new opening stops the running animation.
+        StopCoroutine("_PlayPopUpAnimation");
+        StartCoroutine("_PlayPopUpAnimation");
     }
 
     IEnumerator _PlayPopUpAnimation()
@@ -138,12 +138,12 @@ public class MissionSelection : MonoBehaviour
         missionPopUp.PopUp.transform.position = Vector3.Lerp(missionPopUp.startPosition, missionPopUp.endPosition, lerpTime);
         missionPopUp.PopUp.transform.localScale = Vector3.Lerp(missionPopUp.startScale, Vector3.one, lerpTime);
         yield return null;
-        // Restarts itself every frame until the position matches the end exactly; clamping at t =
-        // 1 lands on it exactly.
-        if (!missionPopUp.PopUp.transform.position.Equals(missionPopUp.endPosition))
+        // Restarts itself every frame until lerpTime reaches 1, where Lerp clamps; the position
+        // read back then can still miss the end by rounding, so it is not compared.
+        if (lerpTime < 1)
         {
             StopCoroutine("_PlayPopUpAnimation");
-            StartCoroutine(_PlayPopUpAnimation());
+            StartCoroutine("_PlayPopUpAnimation");
         }
         else
         {

@@ -121,7 +121,7 @@ namespace FPSWeapons
 			alertEnemies--;
 			killedEnemies++;
 			totalKilledEnemies++;
-			// The check uses >= so that extra kills after the target still advance the mission.
+			// Waves never spawn past the target, so no kill comes after it to advance a mission.
 			if(killedEnemies >= maxEnemies)
 			{
 				alertEnemies = 0;
@@ -395,14 +395,14 @@ namespace FPSWeapons
 			yield return null;
 			// Example: with maxEnemies 3, 1 killed and 2 alert, 1 + 2 is not below 3, so no more
 			// spawn.
-			if(alertEnemies + killedEnemies < refObjects.maxEnemies)
+			if(alertEnemies + killedEnemies < maxEnemies)
 			{
 				for (int i = 0; i < refObjects.enemyShadow.Count; i++)
 				{
 					if (refObjects.enemyShadow [i] != null && refObjects.enemyShadow [i].gameObject.activeInHierarchy && refObjects.enemyShadow [i].shadowType.Equals (PoolObjectType.Enemy)) 
 					{
 						playerDistance = Vector3.Distance(playerTrans.position, refObjects.enemyShadow [i].transform.position);
-						if (playerDistance <= refObjects.maxPlayerDistance && alertEnemies < refObjects.maxWaveEnemies) 
+						if (playerDistance <= refObjects.maxPlayerDistance && alertEnemies < refObjects.maxWaveEnemies && alertEnemies + killedEnemies < maxEnemies) 
 						{
 							refObjects.enemyShadow [i].gameObject.SetActive (false);
 							alertEnemies++;

@@ -209,23 +209,24 @@ namespace FPSWeapons
 			this.endPos = targetPos;
 			animTempTime = 0;
 			ChangeIcon(index);
-			StopCoroutine (AnimateIcon ());
-			StartCoroutine (AnimateIcon ());
+			StopCoroutine ("AnimateIcon");
+			StartCoroutine ("AnimateIcon");
 		}
 
 		/// <summary>
-		/// Runs one step per frame. Lerp clamps t at 1, so the position reaches endPos exactly.
-		/// Example: with IconSpeed 2, that takes about 0.5 s.
+		/// Runs one step per frame until t reaches 1, where Lerp clamps it; the position can still
+		/// miss endPos by rounding, so it is not compared. Example: with IconSpeed 2, that takes
+		/// about 0.5 s.
 		/// </summary>
 		IEnumerator AnimateIcon()
 		{
 			animTempTime += Time.deltaTime;
 			iconImage.transform.position = Vector3.Lerp (startPos, endPos, animTempTime * IconSpeed);
 			yield return null;
-			if(!iconImage.transform.position.Equals(endPos))
+			if(animTempTime * IconSpeed < 1)
 			{
-				StopCoroutine (AnimateIcon ());
-				StartCoroutine (AnimateIcon ());
+				StopCoroutine ("AnimateIcon");
+				StartCoroutine ("AnimateIcon");
 			}
 			else
 			{

@@ -57,9 +57,9 @@ namespace SelnoRel
                 weapons[id].isSelected = true;
             }
 
-            // Starting at 1 so the Next step below wraps or advances to the first weapon to show,
+            // Starting at the last weapon so the Next step below wraps to the first weapon to show,
             // with the cooldown, sound and buttons set up the same way as a click.
-            currentIndex = 1;
+            currentIndex = weapons.Count - 1;
             OnNextButtonClick();
             ShowHintsPopUp();
         }
@@ -136,16 +136,14 @@ namespace SelnoRel
             weapons[currentIndex].transform.localPosition = Vector3.Lerp(startPos.localPosition, mainPos.localPosition, tempSpeed);
             weapons[previousIndex].transform.localPosition = Vector3.Lerp(mainPos.localPosition, endPos.localPosition, tempSpeed);
 
-            // Lerp clamps at 1, so both weapons land exactly on their targets and this equality
-            // check ends the slide; the outgoing weapon is then hidden.
-            if (weapons[currentIndex].transform.localPosition.Equals(mainPos.localPosition))
+            // Lerp clamps at 1, so the slide ends once the factor reaches it; the positions are not
+            // compared, since they can miss their targets by rounding. The outgoing weapon is then
+            // hidden.
+            if (tempSpeed >= 1)
             {
-                if (weapons[previousIndex].transform.localPosition.Equals(endPos.localPosition))
-                {
-                    isNextLerp = false;
-                    weapons[previousIndex].gameObject.SetActive(false);
-                    tempSpeed = 0;
-                }
+                isNextLerp = false;
+                weapons[previousIndex].gameObject.SetActive(false);
+                tempSpeed = 0;
             }
 
         }
@@ -157,14 +155,11 @@ namespace SelnoRel
             // it eases toward startPos and only reaches it once the factor is clamped at 1.
             weapons[previousIndex].transform.localPosition = Vector3.Lerp(weapons[previousIndex].transform.localPosition, startPos.localPosition, tempSpeed);
 
-            if (weapons[currentIndex].transform.localPosition.Equals(mainPos.localPosition))
+            if (tempSpeed >= 1)
             {
-                if (weapons[previousIndex].transform.localPosition.Equals(startPos.localPosition))
-                {
-                    weapons[previousIndex].gameObject.SetActive(false);
-                    isPrevLerp = false;
-                    tempSpeed = 0;
-                }
+                weapons[previousIndex].gameObject.SetActive(false);
+                isPrevLerp = false;
+                tempSpeed = 0;
             }
 
         }

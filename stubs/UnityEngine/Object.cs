@@ -3,6 +3,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -135,14 +136,25 @@ namespace UnityEngine
         /// <summary>
         /// Runs the routine at once up to its first yield; an inactive object starts none.
         /// </summary>
-        public Coroutine StartCoroutine(IEnumerator routine)
+        public Coroutine StartCoroutine(IEnumerator routine) => Begin(routine, null);
+
+        /// <summary>
+        /// Starts the behaviour's coroutine method of that name, with value as its one argument.
+        /// </summary>
+        public Coroutine StartCoroutine(string methodName, object value = null)
+        {
+            MethodInfo method = GetType().GetMethod(methodName, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+            return Begin((IEnumerator)method.Invoke(this, method.GetParameters().Length == 0 ? null : new[] { value }), methodName);
+        }
+
+        private Coroutine Begin(IEnumerator routine, string methodName)
         {
             if (!gameObject.activeInHierarchy)
             {
                 Debug.Log("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
                 return null;
             }
-            var coroutine = new Coroutine { routine = routine };
+            var coroutine = new Coroutine { routine = routine, methodName = methodName };
             routines.Add(coroutine);
             Host.Step(this, coroutine);
             return coroutine;
@@ -156,9 +168,9 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine) => Stop(routine);
 
         /// <summary>
-        /// Stops only coroutines started by name; the scripts start none by name, so this stops nothing.
+        /// Stops only the coroutines started by that name.
         /// </summary>
-        public void StopCoroutine(string methodName) { }
+        public void StopCoroutine(string methodName) => routines.FindAll(c => c.methodName == methodName).ForEach(Stop);
 
         internal void Stop(Coroutine coroutine)
         {
@@ -173,6 +185,7 @@ namespace UnityEngine
     public sealed class Coroutine
     {
         internal IEnumerator routine;
+        internal string methodName;
         internal bool stopped;
         internal int yieldFrame;
         internal double resumeAt;

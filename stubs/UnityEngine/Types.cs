@@ -24,12 +24,8 @@ namespace UnityEngine
         public override string ToString() => "(" + x.ToString("0.00") + ", " + y.ToString("0.00") + ", " + z.ToString("0.00") + ")";
         public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
 
-        /// <summary>t is clamped to 0..1, so t of 1 or more gives b exactly.</summary>
-        public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
-        {
-            t = Math.Clamp(t, 0f, 1f);
-            return t >= 1f ? b : a + (b - a) * t;
-        }
+        /// <summary>t is clamped to 0..1; as in Unity, t of 1 gives a + (b - a), which can miss b by rounding.</summary>
+        public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Math.Clamp(t, 0f, 1f);
 
         public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
         {

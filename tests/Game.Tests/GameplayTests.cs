@@ -23,6 +23,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void IconAnimation_EndsOnATargetMissedByRounding_AndRestoresTheIcon()
+        {
+            PlayMission(1);
+            Vector3 rest = Obj("Icon").transform.position;
+            GameController.Instance.uiController.IconAnimation(new Vector3(10, 0, 0), new Vector3(0.1f, 0, 0), 2);
+            Assert.Equal("Pistol", Get<Image>("Icon").sprite.name);
+            Do("wait 1");
+            Assert.Equal(rest, Obj("Icon").transform.position);
+            Assert.Equal("EmptyHand", Get<Image>("Icon").sprite.name);
+        }
+
+        [Fact]
         public void HudButtons_SetThePlayerSettings()
         {
             PlayMission(1);

@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Reflection;
 using FPSWeapons;
 using UnityEngine;
 using Xunit;
@@ -34,7 +36,8 @@ namespace Game.Tests
             Assert.Contains("MainScreen: MAIN MENU", screen);
             Assert.Contains("StoreScreen: STORE", Do("wait 1.1"));
             Assert.DoesNotContain("MainScreen", screen);
-            Assert.Contains("MissionsScreen: MISSIONS", Do("MainMenuController OnMissionButtonClick", "wait 1.1"));
+            // A quick second click waits for one switch only, so Back still returns.
+            Assert.Contains("MissionsScreen: MISSIONS", Do("MainMenuController OnMissionButtonClick", "wait 0.5", "MainMenuController OnMissionButtonClick", "wait 1.1"));
             Assert.Contains("StoreScreen: STORE", Do("MainMenuController OnBackButtonClick", "wait 1.1"));
             Assert.Contains("MoreGamesScreen: MORE GAMES", Do("MainMenuController OnMoreGameClick", "wait 1.1"));
             Assert.Contains("MainScreen: MAIN MENU", Do("MainMenuController OnMenuButtonClick", "wait 1.1"));
@@ -101,6 +104,9 @@ namespace Game.Tests
         [Fact]
         public void Missions_ShowCountsLocksAndPopUps_AndPlayLoadsMapTwo()
         {
+            // A resting place that the pop-up's fly-in from Mission1 misses by rounding.
+            Obj("MissionPopUp").transform.position = new Vector3(0.1f, 0, 0);
+            Obj("Mission1").transform.position = new Vector3(10, 0, 0);
             Do("MainMenuController OnMissionButtonClick", "wait 1.1");
             Assert.Contains("SetOneCount: 01/15\n  SetTwoCount: Locked", screen);
             Do("MissionSetOne SetActive true", "Mission2 OpenMission");
@@ -109,6 +115,9 @@ namespace Game.Tests
             Assert.DoesNotContain("PlayButton", screen);
             Assert.Contains("PopUpTitle: MISSION :1", Do("Mission1 OpenMission"));
             Assert.Contains("PlayButton: PLAY", screen);
+            Do("wait 1");
+            Assert.Equal(Vector3.one, Obj("MissionPopUp").transform.localScale);
+            Assert.Empty((IList)typeof(MonoBehaviour).GetField("routines", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Object.FindObjectOfType<MissionSelection>()));
             Assert.Contains("LoadingScreen: LOADING", Do("MissionSelection OnPlayButtonClick"));
             Assert.Equal(1, PlayerPrefs.GetInt("CurrentMission"));
             Do("wait 0.1");

@@ -59,6 +59,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Enemies_ReachingTheTargetBetweenSpawns_StopsTheWave()
+        {
+            PlayMission(1);
+            PickUpNext();
+            PickUpNext();
+            PickUpNext();
+            // All four enemy places in reach.
+            Obj("Player").transform.position = new Vector3(7.5f, 0, 4);
+            Do("wait 1.5", "UIController CutomPopUpYesButtonClick", "wait 0.1", "MissionHandler EnemyKilled", "wait 0.5", "MissionHandler EnemyKilled", "wait 0.5");
+            Assert.True(Obj("Enemy3").activeSelf);
+            // The target is reached while the wave waits to spawn its fourth enemy.
+            Do("MissionHandler EnemyKilled", "wait 1.5");
+            Assert.Contains("PopUpTitle: Helicopter", screen);
+            Assert.False(Obj("Enemy4").activeSelf);
+            Assert.True(Obj("EnemyShadow1").activeSelf);
+        }
+
+        [Fact]
         public void Helicopter_DropsSoldiersAndLeaves_TheirKillsCompleteTheMissions_AndTheNextMissionOpens()
         {
             PlayMission(1);

@@ -6,7 +6,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The store opens on the Shotgun card (WeaponsStore starts at index 1 and steps once).
+    /// The store opens on the first card, Carbine.
     /// </summary>
     public class StoreTests : GameTest
     {
@@ -16,6 +16,7 @@ namespace Game.Tests
         public void Buying_TakesCashFirst_ThenGold_ElseShowsNotEnough()
         {
             OpenStore();
+            Do("StoreScreen OnNextButtonClick", "wait 1", "StoreScreen OnNextButtonClick", "wait 1");
             Assert.Contains("ShotgunPrice: 100 $   |   30Gold", screen);
             Do("StoreScreen OnBuyButtonClick");
             Assert.Contains("ShotgunPrice: Purchased", screen);
@@ -33,24 +34,27 @@ namespace Game.Tests
         [Fact]
         public void NextAndPrevious_SlideTheCardsAndShowTheMatchingModel_OncePerCooldown()
         {
+            // A resting place that the slides miss by rounding.
+            Obj("MainPos").transform.localPosition = new Vector3(0.1f, 0, 0);
             OpenStore();
-            Assert.Contains("ShotgunInHand: Shotgun IN HAND", screen);
+            Assert.Contains("CarbineInHand: Carbine IN HAND", screen);
+            Assert.DoesNotContain("Sniper", screen);
             Do("StoreScreen OnPrevButtonClick", "StoreScreen OnPrevButtonClick", "wait 1");
-            Assert.Contains("PistolInHand: Pistol IN HAND\n  PistolName: Pistol", screen);
-            Assert.DoesNotContain("Shotgun", screen);
-            Assert.DoesNotContain("zoom: ZOOM", screen);
-            Assert.Equal(Vector3.zero, Obj("Pistol").transform.localPosition);
-            Do("StoreScreen OnPrevButtonClick", "wait 1", "StoreScreen OnPrevButtonClick", "wait 1");
             Assert.Contains("SniperInHand: Sniper IN HAND\n  SniperName: Sniper", screen);
+            Assert.DoesNotContain("Carbine", screen);
+            Assert.Equal(0.1f, Obj("Sniper").transform.localPosition.x, 4);
             Do("StoreScreen OnNextButtonClick", "wait 1");
             Assert.Contains("CarbineInHand: Carbine IN HAND\n  CarbineName: Carbine\n  CarbinePrice: Purchased", screen);
+            Do("StoreScreen OnNextButtonClick", "wait 1");
+            Assert.Contains("PistolInHand: Pistol IN HAND\n  PistolName: Pistol", screen);
+            Assert.DoesNotContain("zoom: ZOOM", screen);
         }
 
         [Fact]
         public void Select_StoresTheShownWeapon_AndInAppBuysItOnlyWhenPaid()
         {
             OpenStore();
-            Do("StoreScreen OnSelectButtonClick");
+            Do("StoreScreen OnNextButtonClick", "wait 1", "StoreScreen OnNextButtonClick", "wait 1", "StoreScreen OnSelectButtonClick");
             Assert.Equal(2, PlayerPrefs.GetInt("CurrentGun"));
             Assert.True(Get<WeaponDetail>("Shotgun").isSelected);
             Assert.False(Get<WeaponDetail>("Carbine").isSelected);
