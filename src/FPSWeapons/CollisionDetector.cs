@@ -23,7 +23,7 @@ namespace FPSWeapons
 			{
 				GameController.Instance.MissionFailed("Don't go out side the boundry line");
 			}
-			if((col.gameObject as GameObject)) 
+			if(col.gameObject) 
 			{
 				col.enabled = false;
 				CollisionAction (col.GetComponent<Collider> ());

@@ -345,7 +345,7 @@ namespace FPSWeapons
 		{
 			yield return null;
 			currentTime += Time.deltaTime;
-			System.TimeSpan mytime = System.TimeSpan.FromSeconds((double)(maxShieldTime - currentTime)) ;
+			System.TimeSpan mytime = System.TimeSpan.FromSeconds(maxShieldTime - currentTime) ;
 			shieldTime.text = mytime.Minutes.ToString("00") + " : " + mytime.Seconds.ToString("00");
 			if(currentTime < maxShieldTime)
 			{
@@ -390,7 +390,7 @@ namespace FPSWeapons
 
 		public GameObject getCustomPopUp()
 		{
-			return customPopup.mainObj.gameObject;
+			return customPopup.mainObj;
 		}
 
 		public void CrossHairColor(int currentMission)

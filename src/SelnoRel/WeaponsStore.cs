@@ -51,7 +51,7 @@ namespace SelnoRel
         {
             // Stored index of the chosen gun; a negative value marks nothing as selected, and the
             // value is used as an index into weapons.
-            int id = PlayerPrefs.GetInt("CurrentGun", 0); ;
+            int id = PlayerPrefs.GetInt("CurrentGun", 0);
             if (id >= 0)
             {
                 weapons[id].isSelected = true;
