@@ -100,11 +100,11 @@ namespace FPSWeapons
 			}
 			else
 			{
-				StarttMission();
+				StartMission();
 			}
 		}
 
-		public void StarttMission()
+		public void StartMission()
 		{
 			GameController.Instance.minMap.SetTarget(GameController.Instance.playerController.gameObject);
 			GameController.Instance.minMap.SetLayerMask(refObjects.minMapLayers);

@@ -16,7 +16,7 @@ namespace FPSWeapons
 			public Type screenType; // REFERENCE
 		}
 
-		[System.Serializable] private class CustomClass
+		[System.Serializable] private class CustomPopUp
 		{
 			public GameObject mainObj;
 			public Text titleText;
@@ -59,7 +59,7 @@ namespace FPSWeapons
 		float maxShieldTime;
 		float currentTime;
 		bool isShieldON = false;
-		[SerializeField] private CustomClass customPopup;
+		[SerializeField] private CustomPopUp customPopup;
 		[SerializeField] private Image crossHairImage;
 
 		#region UNITY CALLBACKS

@@ -67,7 +67,7 @@ namespace SkyDiver
             }
             gameObject.SetActive(false);
             GameController.Instance.uiController.SetFPsHud();
-            GameController.Instance.currentMissionHandler.StarttMission();
+            GameController.Instance.currentMissionHandler.StartMission();
         }
     }
 }
